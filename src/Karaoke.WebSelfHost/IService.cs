@@ -1,0 +1,11 @@
+using System;
+
+namespace Karaoke.WebSelfHost
+{
+  public interface IService : IDisposable
+  {
+    void Start();
+
+    void Stop();
+  }
+}
